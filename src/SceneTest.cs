@@ -1,4 +1,4 @@
-using DalsaVex.Framework;
+using MagmaFlow.Framework;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
