@@ -48,6 +48,7 @@ public class DNAController : BaseBehaviour
         // Overrides the inspector values each round, so only the per-round increments apply.
         scrollSpeed = 0.4f;
         pieceCreationInterval = 1.8f;
+        timeAtLastIncrease = Time.time;
         CanvasContrller.Main.OnTurnStart();
         ScoreManager.Main.OnTurnStarted();
         playerIsPlaying = true;
@@ -68,8 +69,6 @@ public class DNAController : BaseBehaviour
         {
             HandleMovoment();
             ManageSpawns();
-            // timeAtLastIncrease is not reset here, so the first increase can come immediately in
-            // a new round.
             if (Time.time - timeAtLastIncrease >= speedIncreaseInterval)
             {
                 IncreaSpeed();
@@ -87,9 +86,9 @@ public class DNAController : BaseBehaviour
 
     void PreBake()
     {
-        // DNASequence.Destroy asks for a replacement sequence, so it must not add to the pool
-        // while this loop runs over it.
-        foreach(var seq in sequencePool)
+        // DNASequence.Destroy asks for a replacement sequence, which can add to the pool, so the
+        // loop runs over a copy.
+        foreach(var seq in sequencePool.ToList())
         {
             seq.Destroy();
         }
