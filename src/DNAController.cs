@@ -86,11 +86,12 @@ public class DNAController : BaseBehaviour
 
     void PreBake()
     {
-        // DNASequence.Destroy asks for a replacement sequence, which can add to the pool, so the
-        // loop runs over a copy.
-        foreach(var seq in sequencePool.ToList())
+        // DNASequence.Destroy asks for a replacement sequence, so the old round's sequences are
+        // switched off here directly; nothing is added to the pool while this loop runs over it.
+        foreach(var seq in sequencePool)
         {
-            seq.Destroy();
+            seq.gameObject.SetActive(false);
+            seq.IsActive = false;
         }
         foreach(var piece in piecePool)
         {

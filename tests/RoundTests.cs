@@ -36,7 +36,7 @@ public class RoundTests : Scene
         Assert.Equal(100, ScoreManager.Main.score);
         Assert.Equal("", Find("Score").GetComponent<TextMeshProUGUI>().text);
         Assert.False(Find("Replay").activeSelf);
-        var first = LaidOut().Where(s => s.transform.localPosition.x < 106).ToArray();
+        var first = LaidOut();
         Assert.Equal(11, first.Length);
         Assert.All(first.Take(5), s => Assert.All(Slots(s), f => Assert.True(f.IsFilled)));
         Assert.Contains(first.Skip(5).SelectMany(Slots), f => !f.IsFilled);
