@@ -86,24 +86,24 @@ public class DNASequence : BaseBehaviour
         for (int i = 0; i < proteins.Count; i += 2)
         {
             var pair = GetRandomColorPair(UnityEngine.Random.Range(0, 4));
-            bool preFill = false;
+            bool isSlot = false;
             if (!isFilled)
             {
-                // Random.Range(0, 11) gives 0 to 10; values 6 to 10 pre-fill, about 5 in 11.
+                // Random.Range(0, 11) gives 0 to 10; values 6 to 10 open the slot, about 5 in 11.
                 var between = UnityEngine.Random.Range(0, 11);
-                preFill = false;
+                isSlot = false;
                 if (between > 5)
-                    preFill = true;
+                    isSlot = true;
             }
-            proteins[i].Initialize(pair.Item1, preFill, GetProteinType(pair.Item1));
+            proteins[i].Initialize(pair.Item1, isSlot, GetProteinType(pair.Item1));
             if (!isFilled)
             {
                 var between = UnityEngine.Random.Range(0, 11);
-                preFill = false;
+                isSlot = false;
                 if (between > 5)
-                    preFill = true;
+                    isSlot = true;
             }
-            proteins[i + 1].Initialize(pair.Item2, preFill, GetProteinType(pair.Item2));
+            proteins[i + 1].Initialize(pair.Item2, isSlot, GetProteinType(pair.Item2));
         }
     }
 
