@@ -26,24 +26,24 @@ public class DNASequence : BaseBehaviour
         gameObject.SetActive(true);
     }
 
-    public void AddPiece(FixedDNA refPosition, DNAPiece toAdd)
+    public void AddPiece(FixedDNA slot, DNAPiece toAdd)
     {
         // A wrong colour is rejected and the piece stays with the player.
-        if (refPosition.ProteinType != toAdd.ProteinType)
+        if (slot.ProteinType != toAdd.ProteinType)
         {
             Debug.Log("Not Compatible!");
             return;
         }
         toAdd.transform.DOScale(0.4f, 0.6f);
-        toAdd.transform.DOMove(refPosition.RefWorldPivot.transform.position, 0.2f).SetEase(Ease.InOutBack).OnComplete(
+        toAdd.transform.DOMove(slot.RefWorldPivot.position, 0.2f).SetEase(Ease.InOutBack).OnComplete(
             () =>
             {
                 // Zero duration hides the piece immediately once it reaches the slot.
                 toAdd.DestroyPiece(0);
-                refPosition.OnAssigment();
+                slot.OnAssigment();
                
             });
-        toAdd.transform.DORotate(refPosition.RefWorldPivot.rotation.eulerAngles, 0.2f);
+        toAdd.transform.DORotate(slot.RefWorldPivot.rotation.eulerAngles, 0.2f);
     }
 
     Tuple<Color, Color> GetRandomColorPair(int pair)
@@ -121,14 +121,14 @@ public class DNASequence : BaseBehaviour
         if (hasScoreAcounted)
             return;
         hasScoreAcounted = true;
-        int toCompute = 0;
+        int openSlots = 0;
         foreach(var protein in proteins)
         {
             if (!protein.IsFilled)
-                toCompute+=1;
+                openSlots+=1;
         }
         // Each unfilled slot costs 10 health.
-        ScoreManager.Main.TakeDamage(toCompute * 10);
+        ScoreManager.Main.TakeDamage(openSlots * 10);
     }
 
     // Update is called once per frame
