@@ -63,14 +63,11 @@ public class InputManager : MonoBehaviour
 
     FixedDNA RaycastForSlot()
     {
-        var target = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, Camera.main.nearClipPlane + 0.1f));
-
         // Hits only colliders on the slot layer within 400 units of the camera.
         if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out RaycastHit hit, 400, whatIsSlot))
         {
             Debug.Log(hit.collider.name);
-            var toReturn = hit.collider.GetComponent<FixedDNA>();
-            return toReturn;
+            return hit.collider.GetComponent<FixedDNA>();
         }
         return null;
     }

@@ -138,7 +138,6 @@ namespace UnityEngine
     public class Camera : Component
     {
         public static Camera main;
-        public float nearClipPlane = 0.3f;
         public Camera() => main = this;
         static float HalfHeight => MathF.Tan(MathF.PI / 6);
         static float Aspect => (float)Screen.width / Screen.height;
