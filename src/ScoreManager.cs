@@ -7,7 +7,7 @@ public class ScoreManager : MonoBehaviour
 {
     public static ScoreManager Main;
 
-    public float score;
+    public float hp;
 
     public float timeSurvived;
 
@@ -18,7 +18,7 @@ public class ScoreManager : MonoBehaviour
 
     public void OnTurnStarted()
     {
-        score = 100;
+        hp = 100;
         CanvasContrller.Main.SetHp(100);
         // Holds the start time until OnTurnEnd turns it into a duration.
         timeSurvived = Time.time;
@@ -33,12 +33,12 @@ public class ScoreManager : MonoBehaviour
     public void TakeDamage(float amount)
     {
         // Health is not clamped, so it can go below zero.
-        score -= amount;
-        Debug.Log("Taken " + amount + " damage. New Hp: " + score);
+        hp -= amount;
+        Debug.Log("Taken " + amount + " damage. New Hp: " + hp);
 
-        CanvasContrller.Main.SetHp(score);
+        CanvasContrller.Main.SetHp(hp);
         // EndTurn can run again if more damage comes in after the round ended.
-        if (score <= 0)
+        if (hp <= 0)
         {
             DNAController.Main.EndTurn();
         }

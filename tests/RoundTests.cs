@@ -33,7 +33,7 @@ public class RoundTests : Scene
 
     void AssertFreshRound()
     {
-        Assert.Equal(100, ScoreManager.Main.score);
+        Assert.Equal(100, ScoreManager.Main.hp);
         Assert.Equal("", Find("Score").GetComponent<TextMeshProUGUI>().text);
         Assert.False(Find("Replay").activeSelf);
         var first = LaidOut();
@@ -108,18 +108,18 @@ public class RoundTests : Scene
     {
         string log = Run("wait 17", "click Play", "wait 2");
         Assert.Equal(4, log.Split("Taken 0 damage. New Hp: 100").Length - 1);
-        Assert.Equal(100, ScoreManager.Main.score);
+        Assert.Equal(100, ScoreManager.Main.hp);
     }
 
     [Fact]
     public void OpenSlotsPassingTenCostHp()
     {
         string log = Run("wait 17", "click Play");
-        for (int i = 0; i < 60 && ScoreManager.Main.score == 100; i++)
+        for (int i = 0; i < 60 && ScoreManager.Main.hp == 100; i++)
             log += Run("wait 1");
         int open = Active<DNASequence>().Where(s => s.transform.position.z > 10).SelectMany(Slots).Count(f => !f.IsFilled);
         float hp = 100 - 10 * open;
-        Assert.Equal(hp, ScoreManager.Main.score);
+        Assert.Equal(hp, ScoreManager.Main.hp);
         Assert.Contains($"Taken {open * 10} damage. New Hp: {hp}", log);
         Run("wait 0.5");
         Assert.Equal(hp / 100, Find("HP").GetComponent<Image>().fillAmount, 3);
@@ -129,7 +129,7 @@ public class RoundTests : Scene
     public void RoundEndsAtZeroHpWithSecondsSurvived()
     {
         float start = EndRound();
-        Assert.True(ScoreManager.Main.score <= 0);
+        Assert.True(ScoreManager.Main.hp <= 0);
         Assert.InRange(ScoreManager.Main.timeSurvived, Time.time - start - 0.6f, Time.time - start);
         Assert.False(HpBar.activeInHierarchy);
         Assert.True(Find("Replay").activeInHierarchy);
